@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds no members yet.
+/// </summary>
+public class PlayerEquipment : MonoBehaviour
+{
+    
+}
