@@ -1,0 +1,7 @@
+/// <summary>
+/// Anything a weapon can damage.
+/// </summary>
+public interface IHittable
+{
+    void Hit(float damage);
+}
