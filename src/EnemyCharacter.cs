@@ -20,6 +20,7 @@ public class EnemyCharacter : MonoBehaviour, IHittable, ICharacter
 
     [Header("Physics")]
     [SerializeField] private Collider col;
+    [SerializeField] private PhysicsProxy detectionProxy;
 
     [Header("Sounds")]
     [SerializeField] private GameSound hitSound;
@@ -51,6 +52,8 @@ public class EnemyCharacter : MonoBehaviour, IHittable, ICharacter
     private void Awake()
     {
         stats = new EntityStats(statsData);
+        // The detection zone's trigger events arrive through its proxy.
+        detectionProxy.OnTriggerEnterA = OnTargetEnter;
 
         // Owner fields are set before Init because the sword's Init reads ownerChar.
         if (weaponPrefab != null)

@@ -64,7 +64,7 @@ public class Player : MonoBehaviour, IHittable, ICharacter
 
     [Header("Animation")]
     [SerializeField]
-    private Vector3 leftRotation = new Vector3(180,0,0);
+    private Vector3 leftRotation = new Vector3(0,180,0);
     [SerializeField]
     private Vector3 rightRotation = new Vector3(0,0,0);
 

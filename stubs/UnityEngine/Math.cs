@@ -88,8 +88,9 @@ namespace UnityEngine
                 float m12 = 2 * (y * z - w * x), m02 = 2 * (x * z + w * y), m22 = 1 - 2 * (x * x + y * y);
                 float m10 = 2 * (x * y + w * z), m11 = 1 - 2 * (x * x + z * z);
                 float m00 = 1 - 2 * (y * y + z * z), m20 = 2 * (x * z - w * y);
-                float ex = (float)Math.Asin(Mathf.Clamp(-m12, -1, 1)), ey, ez;
-                if (Math.Abs(m12) < 0.9999f)
+                float cx = (float)Math.Sqrt(m02 * m02 + m22 * m22);
+                float ex = (float)Math.Atan2(-m12, cx), ey, ez;
+                if (cx > 1e-4f)
                 {
                     ey = (float)Math.Atan2(m02, m22);
                     ez = (float)Math.Atan2(m10, m11);
@@ -106,7 +107,8 @@ namespace UnityEngine
         static float Wrap(float radians)
         {
             var d = (float)Math.Round(radians * Mathf.Rad2Deg, 4) % 360;
-            return d < 0 ? d + 360 : d;
+            // Adding 0 turns -0 into 0.
+            return d < 0 ? d + 360 : d + 0f;
         }
 
         public static Quaternion operator *(Quaternion a, Quaternion b)

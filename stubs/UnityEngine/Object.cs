@@ -31,11 +31,21 @@ namespace UnityEngine
 
         public static T FindObjectOfType<T>() where T : Object
         {
+            var found = FindObjectsOfType<T>();
+            return found.Length > 0 ? found[0] : null;
+        }
+
+        /// <summary>
+        /// The components of this type on active objects.
+        /// </summary>
+        public static T[] FindObjectsOfType<T>() where T : Object
+        {
+            var found = new List<T>();
             foreach (var go in Engine.objects)
                 if (go.activeInHierarchy)
                     foreach (var c in go.components)
-                        if (c is T t) return t;
-            return null;
+                        if (c is T t) found.Add(t);
+            return found.ToArray();
         }
 
         public static T Instantiate<T>(T original) where T : Object

@@ -71,16 +71,6 @@ namespace UnityEngine
 
         static HashSet<(Collider, Collider)> pairs = new HashSet<(Collider, Collider)>();
 
-        static List<T> All<T>() where T : Component
-        {
-            var found = new List<T>();
-            foreach (var go in Engine.objects)
-                if (go.activeInHierarchy)
-                    foreach (var c in go.components)
-                        if (c is T t) found.Add(t);
-            return found;
-        }
-
         internal static void Clear()
         {
             pairs.Clear();
@@ -88,10 +78,10 @@ namespace UnityEngine
 
         internal static void Step()
         {
-            var colliders = All<Collider>().FindAll(c => c.enabled);
+            var colliders = new List<Collider>(Object.FindObjectsOfType<Collider>()).FindAll(c => c.enabled);
             var walls = colliders.FindAll(c => !c.isTrigger && c.still);
 
-            foreach (var body in All<Rigidbody>())
+            foreach (var body in Object.FindObjectsOfType<Rigidbody>())
             {
                 if (body.isKinematic) continue;
                 if (body.useGravity) body.velocity += gravity * Time.fixedDeltaTime;
@@ -160,7 +150,7 @@ namespace UnityEngine
         public static int OverlapSphereNonAlloc(Vector3 position, float radius, Collider[] results)
         {
             int count = 0;
-            foreach (var col in All<Collider>())
+            foreach (var col in Object.FindObjectsOfType<Collider>())
             {
                 if (count >= results.Length) break;
                 if (!col.enabled) continue;
