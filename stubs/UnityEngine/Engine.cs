@@ -135,9 +135,13 @@ namespace UnityEngine
             }
         }
 
-        internal static void Sleep(GameObject go)
+        /// <summary>
+        /// After a deactivation: its scripts get OnEnable again when woken, and their coroutines stop.
+        /// </summary>
+        internal static void Sleep()
         {
-            foreach (var b in go.GetComponentsInChildren<MonoBehaviour>()) b.live = false;
+            foreach (var b in behaviours)
+                if (!b.gameObject.activeInHierarchy) b.live = false;
             foreach (var c in coroutines)
                 if (!c.owner.gameObject.activeInHierarchy) c.done = true;
         }

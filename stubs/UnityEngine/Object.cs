@@ -136,7 +136,7 @@ namespace UnityEngine
             activeSelf = value;
             if (!parentActive) return;
             if (value) Engine.Wake(this);
-            else Engine.Sleep(this);
+            else Engine.Sleep();
         }
     }
 
