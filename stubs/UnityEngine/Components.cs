@@ -84,12 +84,7 @@ namespace UnityEngine
         /// </summary>
         public static Camera main
         {
-            get
-            {
-                foreach (var go in Engine.objects)
-                    if (go.activeInHierarchy && go.GetComponent<Camera>() is Camera cam && cam.enabled) return cam;
-                return null;
-            }
+            get { return Array.Find(FindObjectsOfType<Camera>(), cam => cam.enabled); }
         }
     }
 
