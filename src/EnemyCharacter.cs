@@ -173,7 +173,7 @@ public class EnemyCharacter : MonoBehaviour, IHittable, ICharacter
                 speedBuf = maxSpeed * maxSpeed;
                 if ((magBuf = body.velocity.sqrMagnitude) > speedBuf)
                 {
-                    body.velocity *= speedBuf / magBuf;
+                    body.velocity *= maxSpeed / Mathf.Sqrt(magBuf);
                 }
             }
             else

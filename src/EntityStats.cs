@@ -14,8 +14,10 @@ public class EntityStats
     {
         this.data = data;
         maxHealth = data.maxHealth;
+        health = maxHealth;
         healthRegen = data.healthRegen;
         maxEnergy = data.maxEnergy;
+        energy = maxEnergy;
         energyRegen = data.energyRegen;
         armor = data.armor;
         agility = data.agility;

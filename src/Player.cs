@@ -117,7 +117,9 @@ public class Player : MonoBehaviour, IHittable, ICharacter
     {
         if (isDead) return;
 
-        // Keys add up, so pressing left and right together cancels to zero.
+        // Read afresh each Update, so several Updates per physics step count once. Keys add up, so
+        // pressing left and right together cancels to zero.
+        moveVector.x = moveVector.z = 0;
         if (Input.GetKey(keyLeft)) moveVector.x--;
         if (Input.GetKey(keyRight)) moveVector.x++;
 
@@ -189,16 +191,16 @@ public class Player : MonoBehaviour, IHittable, ICharacter
         currentVel = body.velocity;
         speedChange = acc * Time.fixedDeltaTime;
 
-        // Snaps to the target once the gap in magnitude is within one step. Example: acc 1, step
+        // Snaps to the target once the gap is within one step. Example: acc 1, step
         // 0.02, target 2, current 0 means 0.02 per step, about 100 steps to full speed.
-        if (Mathf.Abs(targetVel.x) - Mathf.Abs(currentVel.x) <= speedChange) currentVel.x = targetVel.x;
+        if (Mathf.Abs(targetVel.x - currentVel.x) <= speedChange) currentVel.x = targetVel.x;
         else
         {
             if (currentVel.x < targetVel.x) currentVel.x += speedChange;
             else currentVel.x -= speedChange;
         }
 
-        if (Mathf.Abs(targetVel.z) - Mathf.Abs(currentVel.z) <= speedChange) currentVel.z = targetVel.z;
+        if (Mathf.Abs(targetVel.z - currentVel.z) <= speedChange) currentVel.z = targetVel.z;
         else
         {
             if (currentVel.z < targetVel.z) currentVel.z += speedChange;

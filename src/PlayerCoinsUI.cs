@@ -13,9 +13,12 @@ public class PlayerCoinsUI : MonoBehaviour
 
     public void OnEnable()
     {
-        // Each enable adds another listener and none is removed, so the handler can run several
-        // times per coin.
         player.OnCoinE.AddListener(OnCoinUpdate);
+    }
+
+    public void OnDisable()
+    {
+        player.OnCoinE.RemoveListener(OnCoinUpdate);
     }
 
     public void OnCoinUpdate()

@@ -21,6 +21,11 @@ public class PlayTests
         Assert.Equal(2, level.player.body.velocity.x, 3);
         Assert.Equal(2, level.player.body.velocity.z, 3);
 
+        // Two renders in one physics step read the held keys once.
+        typeof(Player).GetMethod("Update", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(level.player, null);
+        level.Run("D+W");
+        Assert.Equal(2, level.player.body.velocity.x, 3);
+
         var body = level.player.transform.position;
         Assert.Equal(body.x, level.playerGFX.position.x, 3);
         Assert.Equal(body.y + body.z, level.playerGFX.position.y, 3);
@@ -77,7 +82,7 @@ public class PlayTests
         Assert.False(dmgCol.enabled);
         Assert.Single(level.heard, h => h == "EnemyHit");
         // 1 times 160% for strength 3, less armour 0.5, plus regeneration over the swing.
-        Assert.Equal(health - 1.1f + 0.19f, EnemyStats().health, 2);
+        Assert.Equal(health - 1.1f + 0.18f, EnemyStats().health, 2);
     }
 
     [Fact]
@@ -138,6 +143,8 @@ public class PlayTests
         level.Run("-", 20);
         level.Run("Mouse0");
         level.Run("-", 20);
+        level.Run("Mouse0");
+        level.Run("-", 20);
         Assert.True(EnemyStats().isDead && Heard("EnemyDeath"));
         Assert.Contains("Death", level.seen);
         Assert.True(enemy.transfGFX.GetComponent<Animator>().GetBool("IsDead"));
@@ -153,7 +160,7 @@ public class PlayTests
     [Fact]
     public void PlayerStandingStillIsKilledAndTheGameOverScreenFadesIn()
     {
-        level.Run("-", 400);
+        level.Run("-", 500);
         Assert.True(level.player.stats.isDead);
         Assert.True(Heard("PlayerHit") && Heard("GameOver"));
         Assert.True(level.playerGFX.GetComponent<Animator>().GetBool("IsDead"));
@@ -201,8 +208,8 @@ public class PlayTests
     {
         level.Run("-");
         var shown = level.lifeSlots.Select(s => s.gameObject.activeSelf ? s.sprite.name : "hidden");
-        Assert.Equal(new[] { "SlotFull", "SlotEmpty", "SlotEmpty", "SlotEmpty", "hidden", "hidden" }, shown);
-        level.Run("-", 100);
+        Assert.Equal(new[] { "SlotFull", "SlotFull", "SlotFull", "SlotFull", "hidden", "hidden" }, shown);
+        level.Run("-", 185);
         Assert.Equal(2, level.lifeSlots.Count(s => s.sprite != null && s.sprite.name == "SlotFull"));
     }
 }

@@ -53,7 +53,7 @@ public class WorldTests
     {
         level.Run("A", 250);
         // Stopped, so the camera that the tiles read is where Follow left it.
-        level.Run("-", 2);
+        level.Run("-", 12);
         var shift = level.camera.position.x * 0.5f;
         Assert.True(shift < -4);
         Assert.Equal(4 + shift, level.tiles[1].transform.localPosition.x, 3);

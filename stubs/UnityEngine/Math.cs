@@ -168,6 +168,7 @@ namespace UnityEngine
         public static float Clamp(float value, float min, float max) { return Math.Min(Math.Max(value, min), max); }
         public static float Clamp01(float value) { return Clamp(value, 0, 1); }
         public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
+        public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
     }
 
     public static class Random
