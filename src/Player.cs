@@ -6,14 +6,14 @@ using UnityEngine.Events;
 /// </summary>
 public class Player : MonoBehaviour, IHittable, ICharacter
 {
-    public new Rigidbody body;
+    public Rigidbody body;
 
     public float jumpPower = 2;
     public float maxSpeed = 2;
     public float acc = 1;
 
     [SerializeField]
-    private new Collider col;
+    private Collider col;
     [SerializeField]
     private ParticleSystem jumpParticleSystem;
     [SerializeField]
