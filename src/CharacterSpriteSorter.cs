@@ -39,7 +39,7 @@ public class CharacterSpriteSorter : MonoBehaviour
     private void Update()
     {
         // Resorts only when the position-based offset changes, not every frame.
-        offsetOrderBuf = data.GetOrder(character.transform);
+        offsetOrderBuf = data.GetOrder(character);
 
         if (offsetOrderBuf != offsetOrder)
         {

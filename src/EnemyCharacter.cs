@@ -128,8 +128,7 @@ public class EnemyCharacter : MonoBehaviour, IHittable, ICharacter
 
         // Assigns, then tests, the Player found on the entering collider.
         if (playerBuf = col.GetComponent<Player>())
-            if (playerBuf != null)
-                OnDetectTarget(playerBuf.transform);
+            OnDetectTarget(playerBuf.transform);
     }
 
     public void OnDetectTarget(Transform target)
