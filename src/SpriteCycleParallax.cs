@@ -10,11 +10,11 @@ public class SpriteCycleParallax : MonoBehaviour
     public Transform target;
     public Vector2 factor;
 
-    private SpriteCycle spriteCicle;
+    private SpriteCycle spriteCycle;
 
     private void Awake()
     {
-        spriteCicle = GetComponent<SpriteCycle>();
+        spriteCycle = GetComponent<SpriteCycle>();
     }
 
     private void Start()
@@ -29,11 +29,11 @@ public class SpriteCycleParallax : MonoBehaviour
     {
         if (target)
         {
-            if (spriteCicle)
+            if (spriteCycle)
             {
                 // factor.x of 1 moves the tiles one-to-one with the target, and 0 leaves them
                 // fixed.
-                spriteCicle.position = target.position.x * factor.x;
+                spriteCycle.position = target.position.x * factor.x;
 
                 var pos = transform.localPosition;
                 // Replaces the local y outright, so any y set by hand is overwritten every frame.
