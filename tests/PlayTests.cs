@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 1 to 12, played through the example's level on held keys.
+/// The player, the enemy, coins, the chest and the UI, played through the example's level on held keys.
 /// </summary>
 public class PlayTests
 {

@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 14 to 22: sound, sorting, background, camera, effects, butterfly, set-up, quit and the editor tool.
+/// Sound, sorting, background, camera, effects, butterfly, set-up, quit and the editor tool.
 /// </summary>
 public class WorldTests
 {
