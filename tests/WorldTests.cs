@@ -26,7 +26,7 @@ public class WorldTests
         Assert.All(played, p => Assert.InRange(p.pitch, 0.9f, 1.1f));
         Assert.True(played.Select(p => p.pitch).Distinct().Count() > 1);
 
-        var clip = AudioClip.Create("Theme", 60);
+        var clip = AudioClip.Create("Theme");
         AudioSystem.inst.PlayMusic(clip);
         Assert.Same(level.music, played.Last().source);
         Assert.Same(clip, level.music.clip);

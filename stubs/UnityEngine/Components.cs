@@ -17,7 +17,6 @@ namespace UnityEngine
 
         public bool GetBool(string name) { return parameters.TryGetValue(name, out var v) && (bool)v; }
         public float GetFloat(string name) { return parameters.TryGetValue(name, out var v) ? (float)v : 0; }
-        public int GetInteger(string name) { return parameters.TryGetValue(name, out var v) ? (int)v : 0; }
     }
 
     public sealed class SpriteRenderer : Component
@@ -39,11 +38,9 @@ namespace UnityEngine
 
     public sealed class AudioClip : Object
     {
-        public float length;
-
-        public static AudioClip Create(string name, float length)
+        public static AudioClip Create(string name)
         {
-            return new AudioClip { name = name, length = length };
+            return new AudioClip { name = name };
         }
     }
 
@@ -100,22 +97,19 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class HeaderAttribute : Attribute
     {
-        public readonly string header;
-        public HeaderAttribute(string header) { this.header = header; }
+        public HeaderAttribute(string header) { }
     }
 
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class RangeAttribute : Attribute
     {
-        public readonly float min, max;
-        public RangeAttribute(float min, float max) { this.min = min; this.max = max; }
+        public RangeAttribute(float min, float max) { }
     }
 
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class RequireComponent : Attribute
     {
-        public readonly Type type;
-        public RequireComponent(Type type) { this.type = type; }
+        public RequireComponent(Type type) { }
     }
 
     [AttributeUsage(AttributeTargets.Class)]

@@ -7,7 +7,6 @@ namespace UnityEngine
     {
         public Vector3 velocity;
         public bool isKinematic;
-        public bool useGravity = true;
 
         public Vector3 position
         {
@@ -84,7 +83,7 @@ namespace UnityEngine
             foreach (var body in Object.FindObjectsOfType<Rigidbody>())
             {
                 if (body.isKinematic) continue;
-                if (body.useGravity) body.velocity += gravity * Time.fixedDeltaTime;
+                body.velocity += gravity * Time.fixedDeltaTime;
                 body.position += body.velocity * Time.fixedDeltaTime;
 
                 foreach (var own in body.gameObject.components)
